@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DestroyByTimeController : MonoBehaviour
+{
+    public float destroyTime;
+
+    private void Start()
+    {
+        Destroy(this.gameObject, destroyTime);
+    }
+}
