@@ -30,14 +30,13 @@ public static class Program
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         GameController game = Game();
-        float seconds = 0f;
         switch (words.FirstOrDefault())
         {
             case "tap":
                 Engine.Click();
                 Engine.Frame();
                 break;
-            case "wait" when words.Length == 2 && float.TryParse(words[1], out seconds):
+            case "wait" when words.Length == 2 && float.TryParse(words[1], out float seconds):
                 for (int i = 0; i < Math.Round(seconds * 60f); i++)
                 {
                     Engine.Frame();
@@ -131,6 +130,7 @@ public static class Program
         game.clods = new[] { "Cloud 1", "Cloud 2" }.Select(name =>
         {
             GameObject cloud = Make(name, prefabs, 0f, 0f, 1f, 0.6f);
+            cloud.AddComponent<SpriteRenderer>();
             cloud.AddComponent<VerticalMoveController>().movementSpeed = 1.5f;
             return cloud;
         }).ToArray();
@@ -176,6 +176,7 @@ public static class Program
         player.ballonSpeed = 2f;
         player.wind = ShortLived("Wind", prefabs, -4f, 0.5f);
         balloon.AddComponent<Animator>();
+        balloon.AddComponent<SpriteRenderer>();
         balloon.AddComponent<Rigidbody2D>().gravityScale = 0f;
         game.Player = balloon;
 

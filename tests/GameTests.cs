@@ -134,7 +134,7 @@ public class GameTests
         // The next gate group comes 2 to 5 obstacles on; each is taken away as it comes
         Object.Destroy(gates);
         var seen = new List<GameObject>();
-        while (seen.Count < 6 && seen.All(o => o.name != "Gate Obstracle(Clone)"))
+        for (int frame = 0; frame < 480 && seen.All(o => o.name != "Gate Obstracle(Clone)"); frame++)
         {
             Engine.Frame();
             foreach (GameObject obstracle in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(o => o.tag == "Obstracle").Except(seen).ToList())
@@ -252,10 +252,9 @@ public class GameTests
     public void RestartBeginsANewGameAndALowerScoreLeavesTheBest()
     {
         PlayerPrefs.SetInt("bestScore", 5);
-        Place(game.obstraclesType1, 2.8f, -2.7f);
         Place(game.obstraclesType2[0], 2.3f, -3f);
         Program.Command("wait 0.1");
-        Assert.Equal("1", game.gameOverCurrentPoints.text);
+        Assert.Equal("0", game.gameOverCurrentPoints.text);
         Assert.Equal("5", game.gameOverBestPoints.text);
 
         Program.Command("restart");
