@@ -132,19 +132,30 @@ public class GameTests
         Assert.Empty(Find(colour + " Sign(Clone)"));
 
         // The next gate group comes 2 to 5 obstacles on; each is taken away as it comes
-        Object.Destroy(gates);
-        var seen = new List<GameObject>();
-        for (int frame = 0; frame < 480 && seen.All(o => o.name != "Gate Obstracle(Clone)"); frame++)
+        List<GameObject> Next(int frames)
         {
-            Engine.Frame();
-            foreach (GameObject obstracle in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(o => o.tag == "Obstracle").Except(seen).ToList())
+            var seen = new List<GameObject>();
+            for (int frame = 0; frame < frames && seen.All(o => o.name != "Gate Obstracle(Clone)"); frame++)
             {
-                seen.Add(obstracle);
-                Object.Destroy(obstracle);
+                Engine.Frame();
+                foreach (GameObject obstracle in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(o => o.tag == "Obstracle").Except(seen).ToList())
+                {
+                    seen.Add(obstracle);
+                    Object.Destroy(obstracle);
+                }
             }
+            return seen;
         }
-        Assert.InRange(seen.Count, 2, 5);
-        Assert.Equal("Gate Obstracle(Clone)", seen.Last().name);
+        Object.Destroy(gates);
+        List<GameObject> next = Next(480);
+        Assert.InRange(next.Count, 2, 5);
+        Assert.Equal("Gate Obstracle(Clone)", next.Last().name);
+
+        // A border that the count has already passed, as after a quit, brings the gate group next
+        game.SetTemporaryObstracleCounterBorder(5);
+        Assert.Equal(2, Next(183).Count);
+        game.SetTemporaryObstracleCounterBorder(2);
+        Assert.Equal("Gate Obstracle(Clone)", Assert.Single(Next(100)).name);
     }
 
     [Fact]

@@ -101,6 +101,14 @@ namespace UnityEngine
         }
     }
 
+    public static class Mathf
+    {
+        public static int Max(int a, int b)
+        {
+            return System.Math.Max(a, b);
+        }
+    }
+
     public static class Time
     {
         public static float timeScale = 1f;

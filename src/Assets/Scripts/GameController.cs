@@ -158,8 +158,8 @@ public class GameController : MonoBehaviour
         // Sets the catch item animation and sound
         Instantiate(itemCatchSound, gameOverSound.transform.position, Quaternion.identity);
 
-        // Sets the border
-        temporaryObstracleCounterBorder = temporaryValue;
+        // Sets the border, not below the counter so that the next gate still comes
+        temporaryObstracleCounterBorder = Mathf.Max(temporaryValue, obstraclesType1Counter);
     }
 
     // Increments the point value and writes it on display
