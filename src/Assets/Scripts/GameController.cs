@@ -98,13 +98,13 @@ public class GameController : MonoBehaviour
     // Obstracle generator
     IEnumerator MakeObstracles()
     {
-        float waitVariable;
+        float waitTime;
         while (true)
         {
             // Makes the obstracles if the game isnt over and the quit button isnt clicked
             if (gameOver == false && quitButtonIsPressed == false)
             {
-                waitVariable = 1.5f;
+                waitTime = 1.5f;
                 // Controls to spawn the gates which is ofcourse rarer to generate
                 if (obstraclesType1Counter == temporaryObstracleCounterBorder)
                 {
@@ -120,10 +120,10 @@ public class GameController : MonoBehaviour
             }
             else
             {
-                waitVariable = 0.01f;
+                waitTime = 0.01f;
             }
 
-            yield return new WaitForSeconds(waitVariable);
+            yield return new WaitForSeconds(waitTime);
         }
     }
 

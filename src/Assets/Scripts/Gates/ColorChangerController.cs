@@ -21,20 +21,20 @@ public class ColorChangerController : MonoBehaviour
         if (collision.gameObject.name == "Balloon")
         {
             gameController.SetTemporaryObstracleCounterBorder(Random.Range(2, 6));
-            int x = Random.Range(1, 4);
-            if (x == 1)
+            int randomColor = Random.Range(1, 4);
+            if (randomColor == 1)
             {
                 ballonDefault.GetComponent<SpriteRenderer>().sprite = redSprite;
                 collision.gameObject.GetComponent<PlayerController>().SetCurrentColor("redColor");
                 Instantiate(colorSigns[0], collision.gameObject.transform.position, Quaternion.identity);
             }
-            else if (x == 2)
+            else if (randomColor == 2)
             {
                 ballonDefault.GetComponent<SpriteRenderer>().sprite = greenSprite;
                 collision.gameObject.GetComponent<PlayerController>().SetCurrentColor("greenColor");
                 Instantiate(colorSigns[1], collision.gameObject.transform.position, Quaternion.identity);
             }
-            else if (x == 3)
+            else if (randomColor == 3)
             {
                 ballonDefault.GetComponent<SpriteRenderer>().sprite = blueSprite;
                 collision.gameObject.GetComponent<PlayerController>().SetCurrentColor("blueColor");
