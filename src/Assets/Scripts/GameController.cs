@@ -81,7 +81,7 @@ public class GameController : MonoBehaviour
             if (gameOver == false && quitButtonIsPressed == false)
             {
                 // Chooses a random cloud from 2 different cloud prefabs
-                GameObject cloud = clods[Random.Range(0, 2)];
+                GameObject cloud = clods[Random.Range(0, clods.Length)];
 
                 // Chooses a random size for the cloud
                 float cloudSize = Random.Range(0.3f, 0.9f);
